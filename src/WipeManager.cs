@@ -111,8 +111,6 @@ public class WipeManager : SingletonBehaviour<WipeManager>
 
 	void Show(Wipe wipe)
 	{
-		var alpha = Mathf.Lerp(wipe.from, wipe.to, wipe.time / m_WipeTime);
-		wipe.image.color = new Color(0f, 0f, 0f, alpha);
-		wipe.image.gameObject.SetActive(alpha > 0f);
+		wipe.image.color = new Color(0f, 0f, 0f, Mathf.Lerp(wipe.from, wipe.to, wipe.time / m_WipeTime));
 	}
 }
