@@ -233,6 +233,10 @@ public class SceneScript
 		if (type.IsEnum) {
 			return Enum.Parse(type, text);
 		}
+		if (type == typeof(Vector3)) {
+			var xyz = text.Split(',').Select(ParseFloat).ToArray();
+			return new Vector3(xyz[0], xyz[1], xyz[2]);
+		}
 		return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 	}
 
@@ -250,7 +254,7 @@ public class SceneScript
 			toggle.isOn = bool.Parse(value);
 		}
 		else {
-			go.GetComponent<InputField>().text = string.IsNullOrEmpty(text) ? value : value + " " + text;
+			go.GetComponent<InputField>().text = text;
 		}
 	}
 

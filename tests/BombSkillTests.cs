@@ -21,6 +21,7 @@ frames 2
 		var arrow = host.script.Find("Arrow").transform;
 		arrow.rotation = Quaternion.Euler(30, 90, 0);
 		host.Run("key Alpha1\nframes 1");
+		var first = host.script.Find("Bomb1").transform.position;
 		foreach (var name in new[] { "Bomb1", "Bomb2" }) {
 			var pos = host.script.Find(name).transform.position;
 			var centre = arrow.position + new Vector3(5, 0, 0);
@@ -29,7 +30,8 @@ frames 2
 			Assert.InRange(pos.z - centre.z, -1f, 1f);
 			Assert.False(host.Get<Rigidbody>(name).useGravity);
 		}
-		host.Run("frames 1");
+		host.Run("key Alpha1\nframes 1");
 		Assert.True(host.Get<Rigidbody>("Bomb1").useGravity);
+		Assert.Equal(first, host.script.Find("Bomb1").transform.position);
 	}
 }

@@ -52,6 +52,8 @@ namespace UnityEngine
 
 		static float Divide(float value, float by) => by == 0 ? 0 : value / by;
 
+		public void Translate(Vector3 translation) => position += rotation * translation;
+
 		public void Rotate(Vector3 eulers) => m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers);
 
 		public void SetParent(Transform parent) => SetParent(parent, true);
