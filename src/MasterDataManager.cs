@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using ChaseGame;
+using UnityEngine;
 
 /// <summary>
 /// The game's master data tables.
@@ -37,5 +38,16 @@ public class MasterDataManager
 	public EquipTable<EquipParam> CharaOthersEquip = new EquipTable<EquipParam>();
 	public EquipTable<EquipParam> CharaWeaponEquip = new EquipTable<EquipParam>();
 
-	public static MasterDataManager LoadMasterData() => new MasterDataManager();
+	static MasterDataManager s_Master;
+
+	/// <summary>
+	/// Reads the tables from Resources the first time, then hands back the same ones.
+	/// </summary>
+	public static MasterDataManager LoadMasterData()
+	{
+		if (s_Master == null) {
+			s_Master = JsonUtility.FromJson<MasterDataManager>(Resources.Load<TextAsset>("MasterData").text);
+		}
+		return s_Master;
+	}
 }

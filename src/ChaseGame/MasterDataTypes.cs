@@ -12,6 +12,9 @@ namespace ChaseGame
 
 	public static class BaseID
 	{
-		public static int GetItemIdNo(string id) => 0;
+		/// <summary>
+		/// An item id is kind_series_number, e.g. "body_10_2"; this is its number.
+		/// </summary>
+		public static int GetItemIdNo(string id) => int.Parse(id.Substring(id.LastIndexOf('_') + 1));
 	}
 }
