@@ -27,6 +27,11 @@ namespace UnityEngine
 		/// <summary>Empties the world: no objects, no scenes, time and input back at zero.</summary>
 		public static void Reset()
 		{
+			// The old world's objects compare equal to null from now on, as destroyed ones do.
+			foreach (var go in s_Objects) {
+				go.m_Destroyed = true;
+				go.m_Components.ForEach(c => c.m_Destroyed = true);
+			}
 			s_Objects = new List<GameObject>();
 			s_Coroutines = new List<Coroutine>();
 			s_DestroyQueue = new List<Object>();
