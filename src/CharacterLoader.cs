@@ -131,6 +131,7 @@ public class CharacterLoader : MonoBehaviour
 		root.AddComponent<PlayerCharaEmote>();
 		root.AddComponent<SpringManager>();
 		root.AddComponent<CharacterAdvancedDissolveController>();
+		root.AddComponent<ChasePlayerAttackEffect>();
 		new GameObject("ADObject").transform.SetParent(root.transform, false);
 
 		GameObject body = null;
