@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace ChaseGame
@@ -15,29 +17,141 @@ namespace ChaseGame
 		float GetVertical();
 	}
 
+	/// <summary>
+	/// Follows its target from behind and above, looking at it, turned by the input (degrees per second).
+	/// </summary>
 	public class CameraHVBase : MonoBehaviour
 	{
-		public void Build(IChaseBattleCameraInput input) { }
-		public void LookExclusively(Transform target) { }
+		[SerializeField] Vector3 m_Offset = new Vector3(0, 2, -5);
+		[SerializeField] float m_TurnSpeed = 90;
+		IChaseBattleCameraInput m_Input;
+		Transform m_Target;
+		float m_H, m_V;
+
+		public void Build(IChaseBattleCameraInput input) { m_Input = input; }
+
+		public void LookExclusively(Transform target) { m_Target = target; }
+
+		void Update()
+		{
+			if (m_Target == null)
+				return;
+			if (m_Input.IsResetCameraButtonOn()) {
+				m_H = m_V = 0;
+			}
+			m_H += m_Input.GetHorizontal() * m_TurnSpeed * Time.deltaTime;
+			m_V += m_Input.GetVertical() * m_TurnSpeed * Time.deltaTime;
+			transform.position = m_Target.position + m_Target.rotation * Quaternion.Euler(m_V, m_H, 0) * m_Offset;
+			transform.rotation = Quaternion.LookRotation(m_Target.position - transform.position);
+		}
 	}
 
 	public class StageEnvSwitcher : MonoBehaviour
 	{
-		public void Switch(string name) { }
+		public void Switch(string name)
+		{
+			foreach (Transform child in transform) {
+				child.gameObject.SetActive(child.name == name);
+			}
+		}
 	}
 
 	public class CutSceneSignalPlayerMarker
 	{
 		[Flags]
-		public enum TargetFlag { MY_TEAM_1P = 1 }
+		public enum TargetFlag { MY_TEAM_1P = 1, MY_TEAM_2P = 2, MY_TEAM_3P = 4, RIVAL_1P = 8, RIVAL_2P = 16, RIVAL_3P = 32 }
+
+		public float time;
+		public int index;
+		public TargetFlag target;
+		public string eventName;
 	}
 
+	/// <summary>
+	/// Plays the cutscenes of Resources/CutScene: the bound models are shown at the origin while one
+	/// runs, and each player marker raises PlayerEvent at its time. A new Play replaces the running one.
+	/// </summary>
 	public class CutSceneMng : MonoBehaviour
 	{
+		[Serializable]
+		public class CutScene
+		{
+			public string name;
+			public float length;
+			public List<CutSceneSignalPlayerMarker> markers;
+		}
+
+		[Serializable]
+		public class CutSceneData
+		{
+			public List<CutScene> cutScenes;
+		}
+
 		public event Action<int, CutSceneSignalPlayerMarker.TargetFlag, string> PlayerEvent;
-		public void Init() { }
-		public void ChangeModel(GameObject model, GameObject second, int index) { }
-		public void Play(string name, Transform origin = null) { }
-		public static string GetStart2ndLabel(int charaId, GameConstants.Role role) => "";
+
+		List<CutScene> m_CutScenes;
+		GameObject[] m_Models = new GameObject[6];
+		List<GameObject> m_Shown = new List<GameObject>();
+		Coroutine m_Playing;
+
+		public void Init()
+		{
+			m_CutScenes = JsonUtility.FromJson<CutSceneData>(Resources.Load<TextAsset>("CutScene").text).cutScenes;
+		}
+
+		public void ChangeModel(GameObject model, GameObject second, int index)
+		{
+			m_Models[index] = model;
+		}
+
+		public void Play(string name, Transform origin = null)
+		{
+			var cutScene = m_CutScenes.Find(_c => _c.name == name);
+			if (cutScene == null) {
+				Debug.LogWarning("CutSceneMng: no cutscene " + name);
+				return;
+			}
+			if (m_Playing != null) {
+				StopCoroutine(m_Playing);
+				Hide();
+			}
+			m_Playing = StartCoroutine(CoPlay(cutScene, origin != null ? origin : transform));
+		}
+
+		public static string GetStart2ndLabel(int charaId, GameConstants.Role role)
+		{
+			return string.Format("GameStart2nd_{0}_{1:00}", role, charaId);
+		}
+
+		IEnumerator CoPlay(CutScene cutScene, Transform origin)
+		{
+			// Target i stands i metres to the origin's right.
+			for (var i = 0; i < m_Models.Length; i++) {
+				if (m_Models[i] != null) {
+					m_Models[i].transform.position = origin.position + origin.right * i;
+					m_Models[i].transform.rotation = origin.rotation;
+					m_Models[i].SetActive(true);
+					m_Shown.Add(m_Models[i]);
+				}
+			}
+			var start = Time.time;
+			foreach (var marker in cutScene.markers) {
+				yield return new WaitWhile(() => Time.time - start < marker.time);
+				PlayerEvent?.Invoke(marker.index, marker.target, marker.eventName);
+			}
+			yield return new WaitWhile(() => Time.time - start < cutScene.length);
+			Hide();
+			m_Playing = null;
+		}
+
+		void Hide()
+		{
+			// A model may have been destroyed meanwhile by a reload of its slot.
+			foreach (var model in m_Shown) {
+				if (model != null)
+					model.SetActive(false);
+			}
+			m_Shown.Clear();
+		}
 	}
 }
