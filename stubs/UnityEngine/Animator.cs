@@ -18,11 +18,8 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int fullPathHash;
-		public int shortNameHash;
 		public float normalizedTime;
 		public float length;
-
-		public bool IsName(string name) => Animator.StringToHash(name) == shortNameHash || Animator.StringToHash(name) == fullPathHash;
 	}
 
 	public class Animator : Behaviour
@@ -73,13 +70,10 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => Set(name, AnimatorControllerParameterType.Bool, value ? 1 : 0);
 		public void SetInteger(string name, int value) => Set(name, AnimatorControllerParameterType.Int, value);
 		public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) ? v : 0f;
-		public bool GetBool(string name) => GetFloat(name) != 0;
-		public int GetInteger(string name) => (int)GetFloat(name);
 		public bool IsInTransition(int layerIndex) => false;
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo {
 			fullPathHash = StringToHash("Base Layer." + m_State),
-			shortNameHash = StringToHash(m_State),
 			normalizedTime = m_NormalizedTime,
 			length = 1f,
 		};

@@ -37,7 +37,6 @@ namespace UnityEngine
 		public string[] shaderKeywords => m_Keywords.OrderBy(k => k).ToArray();
 		public void EnableKeyword(string keyword) => m_Keywords.Add(keyword);
 		public void DisableKeyword(string keyword) => m_Keywords.Remove(keyword);
-		public bool IsKeywordEnabled(string keyword) => m_Keywords.Contains(keyword);
 		public void SetFloat(string property, float value) => m_Floats[property] = value;
 		public float GetFloat(string property) => m_Floats.TryGetValue(property, out var v) ? v : 0f;
 		public void SetColor(string property, Color value) => m_Colors[property] = value;

@@ -14,7 +14,6 @@ namespace UnityEngine
 		/// <summary>A loaded asset (a prefab): outside every scene until it is instantiated.</summary>
 		internal bool m_IsAsset;
 		internal Scene m_Scene;
-		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
 
@@ -113,7 +112,6 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject.transform;
 		public override string name { get => m_GameObject.name; set => m_GameObject.name = value; }
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
 
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
@@ -150,8 +148,5 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) => routine?.Stop();
 
-		public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 }

@@ -35,10 +35,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) => EngineHost.QueueDestroy(obj);
 
-		public static void DestroyImmediate(Object obj) => EngineHost.DestroyNow(obj);
-
-		public static void DontDestroyOnLoad(Object target) { }
-
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -52,17 +48,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
 			return (T)Instantiate((Object)original, parent);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			var copy = Instantiate(original, null);
-			var t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null) {
-				t.position = position;
-				t.rotation = rotation;
-			}
-			return copy;
 		}
 
 		public static Object Instantiate(Object original, Transform parent)
@@ -92,7 +77,6 @@ namespace UnityEngine
 		{
 			var copy = new GameObject(source.name);
 			copy.m_ActiveSelf = source.m_ActiveSelf;
-			copy.tag = source.tag;
 			map[source] = copy;
 			foreach (var component in source.m_Components) {
 				var clone = component is Transform ? copy.transform : (Component)Activator.CreateInstance(component.GetType(), true);

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int handle, string name) { m_Handle = handle; m_Name = name; }
 
 		public string name => m_Name;
-		public int handle => m_Handle;
 		public bool isLoaded => SceneManager.s_Scenes.Contains(this);
 		public bool IsValid() => m_Handle != 0;
 
@@ -51,8 +50,6 @@ namespace UnityEngine.SceneManagement
 			s_PendingUnloads.Clear();
 			sceneLoaded = null;
 		}
-
-		public static int sceneCount => s_Scenes.Count;
 
 		public static Scene GetActiveScene() => s_Active;
 

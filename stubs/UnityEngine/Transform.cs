@@ -13,14 +13,11 @@ namespace UnityEngine
 		internal readonly List<Transform> m_Children = new List<Transform>();
 
 		public Transform parent { get => m_Parent; set => SetParent(value); }
-		public int childCount => m_Children.Count;
-		public Transform GetChild(int index) => m_Children[index];
 		public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();
 
 		public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
 		public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 		public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
 
 		public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
@@ -39,7 +36,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 forward => rotation * Vector3.forward;
 		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
