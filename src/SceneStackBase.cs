@@ -60,7 +60,9 @@ public class SceneStackBase : MonoBehaviour
 
 	protected void Awake()
 	{
-		if (userData != null && m_Parent != null) {
+		// Reading userData takes over what the parent handed, and the parent with it.
+		_ = userData;
+		if (m_Parent != null) {
 			m_Parent.m_ChildScenes.Add(this);
 		}
 		stackIncId = ++s_LastStackIncId;
