@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using AmazingAssets.AdvancedDissolve;
 using Unity.Animations.SpringBones;
 using ChaseGame;
 
@@ -122,7 +124,7 @@ public class CharacterLoader : MonoBehaviour
 
 	/// <summary>
 	/// A model from its parts: the body holds the animation, a "Head" and on Hito a "GameItem"; every
-	/// other part is a renderer of its own, the weapon a mesh.
+	/// other part is a renderer of its own, the weapon a mesh. Its "ADObject" cuts every material at its height.
 	/// </summary>
 	static GameObject Build(int charaId, CharaEquipRole role, string[] parts, Transform layer)
 	{
@@ -132,7 +134,8 @@ public class CharacterLoader : MonoBehaviour
 		root.AddComponent<SpringManager>();
 		root.AddComponent<CharacterAdvancedDissolveController>();
 		root.AddComponent<ChasePlayerAttackEffect>();
-		new GameObject("ADObject").transform.SetParent(root.transform, false);
+		var cutout = new GameObject("ADObject").AddComponent<AdvancedDissolveGeometricCutoutController>();
+		cutout.transform.SetParent(root.transform, false);
 
 		GameObject body = null;
 		for (var i = 0; i < parts.Length; i++) {
@@ -147,6 +150,7 @@ public class CharacterLoader : MonoBehaviour
 				body = part;
 			}
 		}
+		cutout.materials = root.GetComponentsInChildren<Renderer>(true).SelectMany(r => r.materials).ToArray();
 		body.AddComponent<Animator>();
 		body.AddComponent<PlayerCharaAnimEvent>();
 		body.AddComponent<CharacterFaceAnim>();

@@ -76,5 +76,7 @@ public class CharaAnimCheckTests
 		host.Run("seconds 1\nvalue m_ToggleDissolve true");
 		Assert.Null(GameObject.Find("Chara001_Oni/Swing(Clone)"));
 		Assert.Contains("_AD_STATE_ENABLED", Body("1_Hito").GetComponent<Renderer>().material.shaderKeywords);
+		host.Run("value m_SliderDissolve 0.7\nframes 1");
+		Assert.All(GameObject.Find("Chara001_Oni").GetComponentsInChildren<Renderer>(), _r => Assert.Equal(0.7f, _r.material.GetFloat("_AdvancedDissolveCutoutGeometricPositionY"), 3));
 	}
 }

@@ -118,4 +118,11 @@ frames 1
 		host.Run("ioerror 0\nframes 1");
 		Assert.Equal("初期化OK", host.Get<Text>("m_TextStatus").text);
 	}
+
+	[Fact]
+	public void AGimmickRunOfCountZeroEndsAtOnceAndLeavesTheNextRunFree()
+	{
+		var host = new Host("scene gimmick_vibration_test\nframes 3\nvalue m_SliderLength 20\nvalue m_SliderCount 0\nclick m_BtnExecute\nframes 2\nvalue m_SliderCount 1\nclick m_BtnExecute\nframes 10");
+		Assert.Equal(new[] { "UJKIO gimmick move 20 at 1300", "UJKIO gimmick move -20 at 1300" }, host.log);
+	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (coroutines and yield instructions): not Unity's code. A coroutine
-// runs at once up to its first yield, then resumes after Update once what it yielded is over.
+// runs at once up to its first yield, then resumes after Update once what it yielded is over;
+// StartCoroutine gives null for a routine that ended before yielding.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -239,7 +239,7 @@ namespace UnityEngine
 			var co = new Coroutine(owner, routine);
 			s_Coroutines.Add(co);
 			co.Run();
-			return co;
+			return co.m_Done ? null : co;
 		}
 
 		internal static void StopCoroutines(MonoBehaviour owner) => s_Coroutines.ForEach(co => { if (co.m_Owner == (object)owner) co.Stop(); });
