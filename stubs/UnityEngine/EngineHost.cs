@@ -201,7 +201,6 @@ namespace UnityEngine
 				return;
 			}
 			if (obj is GameObject go) {
-				Disable(go);
 				foreach (Transform child in go.transform) {
 					DestroyNow(child.gameObject);
 				}
