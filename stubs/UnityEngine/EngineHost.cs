@@ -144,27 +144,24 @@ namespace UnityEngine
 			}
 		}
 
-		static void WakeObject(GameObject go)
-		{
-			foreach (var c in go.m_Components.ToList()) {
-				if (!c.m_Awoken) {
-					c.m_Awoken = true;
-					Send(c, "Awake");
-				}
-				if (c is Behaviour b && b.enabled && go.activeInHierarchy) {
-					Send(b, "OnEnable");
-				}
-			}
-		}
+		static void WakeObject(GameObject go) => go.m_Components.ToList().ForEach(WakeOne);
 
 		internal static void WakeComponent(Component c)
 		{
 			if (s_Loading > 0 || !c.gameObject.activeInHierarchy || IsAsset(c.gameObject)) {
 				return;
 			}
-			c.m_Awoken = true;
-			Send(c, "Awake");
-			if (c is Behaviour b && b.enabled) {
+			WakeOne(c);
+		}
+
+		/// <summary>Awake if it has not had it, then OnEnable if it is enabled and still active.</summary>
+		static void WakeOne(Component c)
+		{
+			if (!c.m_Awoken) {
+				c.m_Awoken = true;
+				Send(c, "Awake");
+			}
+			if (c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy) {
 				Send(b, "OnEnable");
 			}
 		}
