@@ -53,6 +53,8 @@ public class BombSkillTest : MonoBehaviour
 					pos.x += Random.Range(m_randomMin, m_randomMax);
 					pos.z += Random.Range(m_randomMin, m_randomMax);
 					bomb.transform.position = pos;
+					// Each drop starts from rest, whatever speed the last drop left.
+					bomb.GetComponent<Rigidbody>().velocity = Vector3.zero;
 				}
 				UseGravity(false);
 				// The running coroutine blocks new drops until gravity is back on; with a zero

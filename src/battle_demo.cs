@@ -75,8 +75,10 @@ public class battle_demo : MonoBehaviour
 
     void OnDestroy()
     {
-        // If this object is destroyed before Start finishes, m_cutScene is still null here.
-        m_cutScene.PlayerEvent -= PlayerEvent;
+        // If this object is destroyed before Start finishes, m_cutScene is still null here and
+        // nothing was subscribed to it.
+        if (m_cutScene != null)
+            m_cutScene.PlayerEvent -= PlayerEvent;
         m_DropdownChara.OnChangeChara -= OnChangeCharaId;
     }
 
@@ -259,7 +261,8 @@ public class battle_demo : MonoBehaviour
     }
 
     /// <summary>
-    /// This only flips the stored role; the models swap on the next demo that calls SetModel.
+    /// Flips the stored role and swaps character 1's two models in the cutscene, with the stage to
+    /// match. The next demo sets its own role again.
     /// </summary>
     public void OnChangeModel()
     {
@@ -274,6 +277,7 @@ public class battle_demo : MonoBehaviour
         {
             SetRole(GameConstants.Role.HITO);
         }
+        SetModelForRoleChange();
     }
 
     /// <summary>

@@ -226,14 +226,13 @@ public class chara_anim_check : MonoBehaviour {
         // Character Load
         //-----------
         m_CharaLoader = CharacterLoader.CreateInstance();
-        // Everything after this line needs a loader that is ready. Until then, the placeholder
-        // models are the ones the controls act on.
-        yield return m_CharaLoader.CoWaitForReady();
-
         // The scene's placeholder objects stand in until a load finishes, so the handlers never
         // see null models.
         m_LoadedObjHito = m_ObjHito;
         m_LoadedObjOni = m_ObjOni;
+        // Everything after this line needs a loader that is ready. Until then, the placeholder
+        // models are the ones the controls act on.
+        yield return m_CharaLoader.CoWaitForReady();
 
         m_DropdownChara.OnChangeChara += OnDropdownCharaChange;
         ChangeCustomize(m_DropdownChara.CurrentCharaId);
@@ -262,9 +261,9 @@ public class chara_anim_check : MonoBehaviour {
 
     void Emote (int id) {
         // GetComponent only looks at the root object. A root without PlayerCharaEmote, such as a
-        // placeholder, makes this call throw.
-        GetPlayerCharaEmote(m_LoadedObjHito).PlayEmote(id, null);
-        GetPlayerCharaEmote(m_LoadedObjOni).PlayEmote(id, null);
+        // placeholder, plays no emote.
+        GetPlayerCharaEmote(m_LoadedObjHito)?.PlayEmote(id, null);
+        GetPlayerCharaEmote(m_LoadedObjOni)?.PlayEmote(id, null);
 
         // 終了系モーションが存在するエモートだった場合
         if (m_Master.Emote.param.Find(_item => _item.id == id).playType == EmotePlayType.Multi) {
@@ -282,13 +281,17 @@ public class chara_anim_check : MonoBehaviour {
         AnimatorStateInfo info;
 
         // The first frame is skipped because the emote trigger set by PlayEmote is only applied on
-        // the next animator update. This loop has no exit other than reaching an emote state.
+        // the next animator update. This loop ends on reaching an emote state, or when the animator
+        // is gone because the model was swapped first.
         do {
             yield return null;
+
+            if (animator == null) {
+                yield break;
+            }
+
             info = animator.GetCurrentAnimatorStateInfo(0);
         }
-        // This loop dereferences the animator with no null check. If the model is swapped before
-        // an emote state is reached, it throws.
         while (info.fullPathHash != PlayerCharaStateKey.STATE_HASH_EMOTE1 &&
                info.fullPathHash != PlayerCharaStateKey.STATE_HASH_EMOTE2);
 
@@ -618,7 +621,7 @@ public class chara_anim_check : MonoBehaviour {
 
     /// <summary>
     /// Parameters are reset and triggers set on both models together. A missing body animator is
-    /// skipped by ?., but ResetAnimationParameter dereferences it directly.
+    /// skipped.
     /// </summary>
     void SetAnimationTrigger (string triggerName) {
         var bodyAnimator = GetBodyAnimator(m_LoadedObjHito);
@@ -655,6 +658,10 @@ public class chara_anim_check : MonoBehaviour {
         // speed to the animators.
         m_SliderRunSpeed.value = 0f;
         SetRunSpeed(0f);
+
+        if (animator == null) {
+            return;
+        }
 
         foreach (var param in animator.parameters) {
             if (param.type == AnimatorControllerParameterType.Trigger) {

@@ -48,7 +48,7 @@ public class dradenex_test_chara : MonoBehaviour
 			// kinds are not cloned.
 			Renderer[] renders = obj.GetComponentsInChildren<MeshRenderer>();
 			foreach( Renderer render in renders ) {
-				var materials = render.materials;
+				var materials = render.sharedMaterials;
 				var array = new Material[materials.Length];
 				for (var i = 0; i < materials.Length; ++i)
 				{
@@ -63,7 +63,7 @@ public class dradenex_test_chara : MonoBehaviour
 		{
 			Renderer[] renders = obj.GetComponentsInChildren<SkinnedMeshRenderer>();
 			foreach( Renderer render in renders ) {
-				var materials = render.materials;
+				var materials = render.sharedMaterials;
 				var array = new Material[materials.Length];
 				for (var i = 0; i < materials.Length; ++i)
 				{

@@ -6,8 +6,8 @@ using Xunit;
 
 public class CharaAnimCheckTests
 {
-	static Host Start() => new Host("scene chara_anim_check\nobject C Dropdown DropdownChara\nset m_DropdownChara C\nobject S Slider\nset m_SliderAnimSpeed S\nvalue S 1\nobject T Toggle\nset m_ToggleItem T\nvalue T true\n"
-		+ string.Concat("Common Hito Oni Emote".Split(' ').Select(_b => $"object B/{_b} Button\nobject B/{_b}/L Text\nset m_ButtonAnimation{_b} B/{_b}\n")) + "frames 3");
+	static Host Start(string then = "frames 3") => new Host("scene chara_anim_check\nobject C Dropdown DropdownChara\nset m_DropdownChara C\nobject S Slider\nset m_SliderAnimSpeed S\nvalue S 1\nobject T Toggle\nset m_ToggleItem T\nvalue T true\n"
+		+ string.Concat("Common Hito Oni Emote".Split(' ').Select(_b => $"object B/{_b} Button\nobject B/{_b}/L Text\nset m_ButtonAnimation{_b} B/{_b}\n")) + then);
 
 	static void Click(string label) => GameObject.Find("B").GetComponentsInChildren<Button>().First(_b => _b.GetComponentInChildren<Text>().text == label).onClick.Invoke();
 
@@ -32,6 +32,17 @@ public class CharaAnimCheckTests
 		host.Run("value C 1\nframes 2");
 		Assert.Null(GameObject.Find("Chara001_Oni"));
 		Assert.NotNull(Body("2_Oni"));
+	}
+
+	[Fact]
+	public void ButtonsBeforeTheLoadReportsPlayOnThePlaceholdersThatHaveABodyAnimator()
+	{
+		var host = Start("object m_ObjOni/Body Animator PlayerCharaAnimEvent\nset m_ObjOni m_ObjOni\nframes 1");
+		Click("003:Dance");
+		Click("Down");
+		host.Run("frames 2");
+		Assert.Equal("Down", host.script.Find("m_ObjOni/Body").GetComponent<Animator>().stateName);
+		Assert.Empty(host.log);
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ seconds 1.1
 		Assert.Equal(new Vector3(0, 2, 15), host.script.Find("Camera").transform.position);
 		Assert.False(host.script.Find("Stage/hito").activeSelf);
 		host.Run("seconds 2\ncall battle_demo OnStartDemoHito2nd\nseconds 0.6\ncall battle_demo OnChangeModel\nseconds 1");
-		Assert.Null(GameObject.Find("Chara003_Oni"));
+		Assert.NotNull(GameObject.Find("Chara003_Oni"));
 		Assert.Equal("Chara03_ONI_CHANGE1", Vox(host));
 		host.Run("seconds 2\ncall battle_demo OnWinDemo\nseconds 1.1");
 		Assert.Equal(3, GameObject.Find("CharacterLayer").transform.Cast<Transform>().Count(_t => _t.gameObject.activeSelf));

@@ -93,6 +93,7 @@ namespace ChaseGame
 		GameObject[] m_Models = new GameObject[6];
 		List<GameObject> m_Shown = new List<GameObject>();
 		Coroutine m_Playing;
+		Transform m_Origin;
 
 		public void Init()
 		{
@@ -101,7 +102,14 @@ namespace ChaseGame
 
 		public void ChangeModel(GameObject model, GameObject second, int index)
 		{
+			var old = m_Models[index];
 			m_Models[index] = model;
+			// A running cutscene shows the new binding at once; a model no longer bound is hidden.
+			if (m_Playing != null) {
+				if (old != null && Array.IndexOf(m_Models, old) < 0)
+					old.SetActive(false);
+				Show(index);
+			}
 		}
 
 		public void Play(string name, Transform origin = null)
@@ -125,14 +133,9 @@ namespace ChaseGame
 
 		IEnumerator CoPlay(CutScene cutScene, Transform origin)
 		{
-			// Target i stands i metres to the origin's right.
+			m_Origin = origin;
 			for (var i = 0; i < m_Models.Length; i++) {
-				if (m_Models[i] != null) {
-					m_Models[i].transform.position = origin.position + origin.right * i;
-					m_Models[i].transform.rotation = origin.rotation;
-					m_Models[i].SetActive(true);
-					m_Shown.Add(m_Models[i]);
-				}
+				Show(i);
 			}
 			var start = Time.time;
 			foreach (var marker in cutScene.markers) {
@@ -142,6 +145,17 @@ namespace ChaseGame
 			yield return new WaitWhile(() => Time.time - start < cutScene.length);
 			Hide();
 			m_Playing = null;
+		}
+
+		void Show(int i)
+		{
+			// Target i stands i metres to the origin's right.
+			if (m_Models[i] != null) {
+				m_Models[i].transform.position = m_Origin.position + m_Origin.right * i;
+				m_Models[i].transform.rotation = m_Origin.rotation;
+				m_Models[i].SetActive(true);
+				m_Shown.Add(m_Models[i]);
+			}
 		}
 
 		void Hide()

@@ -11,6 +11,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool useGravity { get; set; } = true;
+		public Vector3 velocity { get; set; }
 	}
 
 	public class Shader : Object
@@ -48,6 +49,7 @@ namespace UnityEngine
 		Material[] m_Materials = new Material[0];
 
 		public Material[] materials { get => (Material[])m_Materials.Clone(); set => m_Materials = (Material[])value.Clone(); }
+		public Material[] sharedMaterials => (Material[])m_Materials.Clone();
 		public Material material { get => m_Materials.FirstOrDefault(); set => m_Materials = new[] { value }; }
 	}
 
