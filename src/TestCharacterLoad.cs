@@ -27,7 +27,6 @@ public class TestCharacterLoad : MonoBehaviour {
 	void Start(){
 
 		position = new Vector3(0, 0.5f, -7.5f);
-		var tmprotation = new Vector3(0, 180, 0);
 
 		loader = CharacterLoader.CreateInstance( null );
 		loader.LoadAsync( CharacterSlot.Player1, charaID, null, ( model ) => {
@@ -39,7 +38,7 @@ public class TestCharacterLoad : MonoBehaviour {
 			// the load completes rather than in Start.
 			var character_layer = GameObject.Find("CharacterLayer");
 			character_layer.transform.localPosition = position;
-			character_layer.transform.Rotate(tmprotation);
+			character_layer.transform.Rotate(new Vector3(0, 180, 0));
 		} );
 		StartCoroutine(CoUpdate());
 	}
@@ -115,8 +114,8 @@ public class TestCharacterLoad : MonoBehaviour {
 				models.HitoModel.transform.localPosition = Vector3.zero;
 				models.OniModel.transform.localPosition = Vector3.zero;
 
-				models.HitoModel.transform.localRotation = Quaternion.Euler(0,0,0);
-				models.OniModel.transform.localRotation = Quaternion.Euler(0,0,0);				
+				models.HitoModel.transform.localRotation = Quaternion.identity;
+				models.OniModel.transform.localRotation = Quaternion.identity;				
 			}
 
 

@@ -65,8 +65,8 @@ public class battle_demo : MonoBehaviour
 
         // The cutscene manager is looked up only after loading, and loadFinish is set last, so
         // button handlers never see missing models.
-        GameObject CutSceneMng = GameObject.Find("CutSceneMng");
-        m_cutScene = CutSceneMng.GetComponent<CutSceneMng>();
+        GameObject cutSceneMng = GameObject.Find("CutSceneMng");
+        m_cutScene = cutSceneMng.GetComponent<CutSceneMng>();
         m_cutScene.Init();
         m_cutScene.PlayerEvent += PlayerEvent;
 
@@ -108,7 +108,7 @@ public class battle_demo : MonoBehaviour
     void PlayerEvent(int idx, CutSceneSignalPlayerMarker.TargetFlag flag, string eventName)
     {
         int idChara = m_DropdownChara.CurrentCharaId;
-        UJKAudio.CharaType CharaType = m_role == GameConstants.Role.HITO ? UJKAudio.CharaType.HITO : UJKAudio.CharaType.ONI;
+        UJKAudio.CharaType charaType = m_role == GameConstants.Role.HITO ? UJKAudio.CharaType.HITO : UJKAudio.CharaType.ONI;
 
         // Voices play only for the first player's own-team marker on index 0; every other event is
         // ignored silently.
@@ -117,27 +117,27 @@ public class battle_demo : MonoBehaviour
             switch (eventName)
             {
                 case "Start":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.START1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.START1, 0);
                     return;
                 case "Change":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.CHANGE1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.CHANGE1, 0);
                     return;
                 case "Win":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.WIN1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.WIN1, 0);
                     return;
                 case "Lose":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.LOSE1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.LOSE1, 0);
                     return;
                 case "Draw":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.DRAW1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.DRAW1, 0);
                     return;
                 // Both role-change events reuse the CHANGE1 line; the voice used comes from the
                 // role set at the time.
                 case "RoleChangeHito":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.CHANGE1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.CHANGE1, 0);
                     return;
                 case "RoleChangeOni":
-                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, CharaType, UJKAudio.CharaVoxKind.CHANGE1, 0);
+                    UJKAudio.PlayCharaVox(UJKAudio.SLOT.CHARA1P, idChara, charaType, UJKAudio.CharaVoxKind.CHANGE1, 0);
                     return;
                 default:
                     break;
