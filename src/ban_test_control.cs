@@ -24,7 +24,7 @@ public class ban_test_control : MonoBehaviour
 		var analogMax = 65535;
 		for (var v = analogMin; v <= analogMax; v++)
 		{
-			var res = TestModeSkeleton.AnalogStickCalibration.GetCalibratedData(v, 32767, analogMin, analogMax, 30);
+			var res = AnalogStickCalibration.GetCalibratedData(v, 32767, analogMin, analogMax, 30);
 			Debug.Log($"{v} => {res}");
 		}
 	}

@@ -442,14 +442,14 @@ public class chara_anim_check : MonoBehaviour {
                 var headTransform = Array.Find(_models.HitoModel.GetComponentsInChildren<Transform>(), _t => _t.name.CompareTo("Head") == 0);
                 // The world rotation is set before parenting. SetParent keeps world pose by
                 // default, so the camera faces 180° regardless of the head's orientation.
-                m_CamHitoFace.transform.eulerAngles = new UnityEngine.Vector3(0f, 180f, 0f);
+                m_CamHitoFace.transform.eulerAngles = new Vector3(0f, 180f, 0f);
                 m_CamHitoFace.transform.SetParent(headTransform);
                 m_CamHitoFace.transform.localPosition = new Vector3(-0.117f, 0.444f, 0.000f);
             }
 
             if (_models.OniModel != null) {
                 var headTransform = Array.Find(_models.OniModel.GetComponentsInChildren<Transform>(), _t => _t.name.CompareTo("Head") == 0);
-                m_CamOniFace.transform.eulerAngles = new UnityEngine.Vector3(0f, 180f, 0f);
+                m_CamOniFace.transform.eulerAngles = new Vector3(0f, 180f, 0f);
                 m_CamOniFace.transform.SetParent(headTransform);
                 m_CamOniFace.transform.localPosition = new Vector3(-0.117f, 0.444f, -0.000f);
             }
@@ -463,7 +463,7 @@ public class chara_anim_check : MonoBehaviour {
             // Set Chara Item
             //-----------
             if (_models.HitoModel != null && m_PlayerItem != null) {
-                var transformItem = Array.Find(_models.HitoModel.gameObject.GetComponentsInChildren<Transform>(true), _item => _item.name.CompareTo("GameItem") == 0);
+                var transformItem = Array.Find(_models.HitoModel.GetComponentsInChildren<Transform>(true), _item => _item.name.CompareTo("GameItem") == 0);
 
                 if (transformItem != null) {
                     m_PlayerItem.SetItem(1, transformItem);

@@ -25,7 +25,7 @@ public class dradenex_test : MonoBehaviour
 	{
 		m_Models[index] = models;
 
-		models.OniModel.gameObject.SetActive(false);
+		models.OniModel.SetActive(false);
 		models.HitoModel.transform.position = new Vector3(1f, 0f, 0f);
 
 	}
