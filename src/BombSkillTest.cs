@@ -7,17 +7,17 @@ using UnityEngine;
 /// </summary>
 public class BombSkillTest : MonoBehaviour
 {
-	/// <summary> I位地点からの高さ </summary>
+	/// <summary> 1位地点からの高さ </summary>
 	public float m_height = 3f;
-	/// <summary> I位地点からのランダム範囲Min </summary>
+	/// <summary> 1位地点からのランダム範囲Min </summary>
 	public float m_randomMin = -1f;
-	/// <summary> I位地点からのランダム範囲Max </summary>
+	/// <summary> 1位地点からのランダム範囲Max </summary>
 	public float m_randomMax = 1f;
 	/// <summary> 爆弾格納リスト </summary>
 	public List<Transform> m_bombs = new List<Transform>();
-	/// <summary> I位の矢印前方向の遠さ </summary>
+	/// <summary> 1位の矢印前方向の遠さ </summary>
 	public float m_forwardRate = 5f;
-	/// <summary> I位の矢印Transform </summary>
+	/// <summary> 1位の矢印Transform </summary>
 	public Transform m_target;
 	private List<Rigidbody> m_bombRigidbodys = new List<Rigidbody>();
 	Coroutine m_useGravityCoroutine;
